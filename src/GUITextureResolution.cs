@@ -1,0 +1,88 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Parse;
+using System.Collections.Generic;
+
+public class GUITextureResolution : MonoBehaviour {
+	
+	public bool calculatePixelSize;
+	public Texture2D texIphone960X2;
+	public Texture2D texIphone1136X2;
+	public Texture2D texIpad;
+	public Texture2D texIpadX2;
+	UITexture texture;
+	
+	retinaProRuntimeDevice device;
+	retinaProRuntimeScreen screen;
+	
+	static Dictionary<string, int> fr;
+
+	void Awake () {
+		// This overrides any inspector value, so resizing runs only if another script sets the
+		// flag after Awake.
+		calculatePixelSize = false;
+	}
+	
+	// Use this for initialization
+	void Start () {
+		
+		texture = transform.GetComponent<UITexture>();
+		retinaProAtlasController.sharedInstance.getActiveDevice(out device);
+		retinaProAtlasController.sharedInstance.getActiveScreen(out screen);
+		
+		if(device != null){
+			// A device name not listed here leaves the picture already on the UITexture unchanged.
+			switch(device.name) {			
+				case "iPad@2x":
+				texture.mainTexture = texIpadX2;
+				break;
+				case "iPad":
+				texture.mainTexture = texIpad;
+				break;
+				case "iPhone@2x":
+				if(screen != null){
+					if(screen.height == 960) {
+						texture.mainTexture = texIphone960X2;
+					} else if (screen.height == 1136){
+						texture.mainTexture = texIphone1136X2;
+					}else{
+						texture.mainTexture = texIphone1136X2;
+					}
+				}else{
+					texture.mainTexture = texIphone1136X2;
+				}
+				
+				break;
+			}
+		} else {
+			// With no active device, the large tablet picture is used.
+			texture.mainTexture = texIpadX2;
+		}
+		
+		if(calculatePixelSize){
+			CalculatePixelSize();
+		}
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		if(calculatePixelSize){
+			CalculatePixelSize();
+		}
+		
+	}
+	
+	void CalculatePixelSize () {
+		
+		if(device != null){
+			
+			// The cast truncates, so a 1024-pixel-wide picture at pixel size 0.5 becomes 512.
+			texture.width = (int)(texture.mainTexture.width * device.pixelSize);
+			texture.height = (int)(texture.mainTexture.height * device.pixelSize);
+		}
+
+	}
+
+}
