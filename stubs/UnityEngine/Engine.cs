@@ -115,6 +115,14 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Sends a message to every script of an active object, as Unity sends app events.</summary>
+		public static void Broadcast(string methodName, object value)
+		{
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy).ToList()) {
+				Call(b, methodName, value);
+			}
+		}
+
 		internal static void Register(Component c) { components.Add(c); }
 
 		// Awake the first time the component's object is active, then OnEnable.

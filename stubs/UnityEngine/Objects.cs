@@ -80,6 +80,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public Component GetComponent(Type type)
+		{
+			return components.FirstOrDefault(type.IsInstanceOfType);
+		}
+
 		public Component[] GetComponents() { return components.ToArray(); }
 
 		public T GetComponentInParent<T>() where T : class

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Unity's part at run time: a player's commands turned into button callbacks, taps, drags and
+/// frames, and the screen printed as text.
+/// </summary>
+public static class Host
+{
+	// The buttons GUICallbacks tells apart by UIButton.current.
+	static readonly Dictionary<string, string> indexedButtons = new Dictionary<string, string> {
+		{ "OnClickMMBuyMission", "buyMissionButtons" },
+		{ "OnClickPackCoins", "buyCoinsButtons" },
+		{ "OnClickPackBills", "buyBillsButtons" }
+	};
+
+	static readonly string[] panels = {
+		"panelLoad", "panelInicio", "panelTienda", "panelPlay", "panelSaveMe", "panelPause", "panelScore",
+		"panelCoinsAndBills", "panelOptions", "panelMissions", "panelDailyReward", "panelDailyMission", "panelBox"
+	};
+
+	static readonly string[] boxObjects = { "box", "boxImpulse", "boxShield", "boxFullMultiply", "boxCoin", "boxBill" };
+
+	public const string Help = "commands: <GUICallbacks method> [button index], wait S, tap, swipe left|right, yes, no, ok, background, foreground, quit";
+
+	/// <summary>
+	/// Runs one command and returns the screen after it; null for quit.
+	/// </summary>
+	public static string Execute(string line) {
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) {
+			return Screen();
+		}
+		switch (words[0]) {
+			case "quit":
+				return null;
+			case "wait":
+				Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+				break;
+			case "tap":
+				Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0f);
+				Input.mouseDown = true;
+				Engine.Step();
+				break;
+			case "swipe":
+				Swipe(words.Length > 1 && words[1] == "left");
+				break;
+			case "yes":
+			case "no":
+				if (AlleTro.Dialog.open != null) {
+					AlleTro.Dialog.open.Answer(words[0] == "yes");
+				}
+				Engine.Step();
+				break;
+			case "ok":
+				if (AlleTro.Message.open != null) {
+					AlleTro.Message.open.Answer();
+				}
+				Engine.Step();
+				break;
+			case "background":
+			case "foreground":
+				Engine.Broadcast("OnApplicationPause", words[0] == "background");
+				Engine.Step();
+				break;
+			default:
+				if (!Click(words[0], words.Length > 1 ? int.Parse(words[1]) : -1)) {
+					return "unknown command: " + line + "\n" + Help;
+				}
+				Engine.Step();
+				break;
+		}
+		return Screen();
+	}
+
+	// A drag across most of the screen's width: left goes from right to left.
+	static void Swipe(bool left) {
+		float from = UnityEngine.Screen.width * (left ? 0.8f : 0.2f);
+		float to = UnityEngine.Screen.width * (left ? 0.2f : 0.8f);
+		Input.mousePosition = new Vector3(from, UnityEngine.Screen.height / 2f, 0f);
+		Input.mouseDown = true;
+		Engine.Step();
+		Input.mousePosition = new Vector3(to, UnityEngine.Screen.height / 2f, 0f);
+		Input.mouseUp = true;
+		Engine.Step();
+	}
+
+	static bool Click(string method, int index) {
+		MethodInfo m = typeof(GUICallbacks).GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
+		if (m == null) {
+			return false;
+		}
+		string buttons;
+		if (index >= 0 && indexedButtons.TryGetValue(method, out buttons)) {
+			Array array = (Array)typeof(GUIControllerGP).GetField(buttons).GetValue(GUIControllerGP.instance);
+			object button = array.GetValue(index);
+			UIButton.current = button as UIButton ?? ((GameObject)button).GetComponent<UIButton>();
+		}
+		try {
+			m.Invoke(GUICallbacks.instance, null);
+		} catch (TargetInvocationException e) {
+			Engine.errors.Add(e.InnerException);
+			Debug.LogException(e.InnerException);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Each active panel with its visible labels, then the count-down, Go, the box and the open
+	/// dialog.
+	/// </summary>
+	public static string Screen() {
+		GUIControllerGP gui = GUIControllerGP.instance;
+		StringBuilder text = new StringBuilder();
+		foreach (string name in panels) {
+			GameObject panel = (GameObject)typeof(GUIControllerGP).GetField(name).GetValue(gui);
+			if (panel.activeInHierarchy) {
+				text.Append(name.Substring("panel".Length)).Append(": ").AppendLine(string.Join(" | ", Widgets(panel)));
+			}
+		}
+		List<string> shown = new List<string>();
+		if (gui.countDownAnim.activeInHierarchy) {
+			shown.Add("COUNT-DOWN");
+		}
+		if (gui.goAnim.activeInHierarchy) {
+			shown.Add("GO!");
+		}
+		foreach (string name in boxObjects) {
+			if (((GameObject)typeof(GUIControllerGP).GetField(name).GetValue(gui)).activeInHierarchy) {
+				shown.Add(name);
+			}
+		}
+		if (shown.Count > 0) {
+			text.AppendLine("Shown: " + string.Join(", ", shown));
+		}
+		if (AlleTro.Dialog.open != null) {
+			text.AppendLine("Dialog: " + AlleTro.Dialog.open.title + " | " + AlleTro.Dialog.open.message + " [yes/no]");
+		}
+		if (AlleTro.Message.open != null) {
+			text.AppendLine("Message: " + AlleTro.Message.open.title + " | " + AlleTro.Message.open.message + " [ok]");
+		}
+		return text.ToString().TrimEnd();
+	}
+
+	// Labels with text, sliders with a value and sprites with an icon name, shown and enabled.
+	static IEnumerable<string> Widgets(GameObject panel) {
+		foreach (Transform t in panel.GetComponentsInChildren<Transform>()) {
+			if (t.name == "ON" || t.name == "OFF") {
+				yield return t.parent.name + "=" + t.name;
+			}
+		}
+		foreach (MonoBehaviour w in panel.GetComponentsInChildren<MonoBehaviour>()) {
+			if (w is UILabel label && label.enabled && !string.IsNullOrEmpty(label.text)) {
+				yield return label.name + "=" + label.text.Replace("\n", " ");
+			} else if (w is UISlider slider && slider.value > 0f) {
+				yield return slider.name + "=" + (int)(slider.value * 100f) + "%";
+			} else if (w is UISprite sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) {
+				yield return sprite.name + "=<" + sprite.spriteName + ">";
+			}
+		}
+	}
+}
