@@ -18,9 +18,6 @@ public class GUITextureResolution : MonoBehaviour {
 	static Dictionary<string, int> fr;
 
 	void Awake () {
-		// This overrides any inspector value, so resizing runs only if another script sets the
-		// flag after Awake.
-		calculatePixelSize = false;
 	}
 	
 	// Use this for initialization

@@ -14,7 +14,7 @@ public class MoveScene : MonoBehaviour {
 	void Update () {
 
 		if(!moving) {
-			transform.position += new Vector3(0, 0, -0.1f);
+			transform.position += new Vector3(0, 0, 0.1f);
 			if(transform.localPosition.z >= 40f) {
 				// Jumps back 56 units so the scenery loops.
 				transform.localPosition += new Vector3(0, 0, -56f);

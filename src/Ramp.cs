@@ -76,8 +76,7 @@ public class Ramp : MonoBehaviour {
 		{
 			box = GetComponent<BoxCollider>();
 		}
-		// Scaled by this object's local scale even when the box belongs to another object.
-		return new Vector3(box.center.x * transform.localScale.x, box.center.y * transform.localScale.y, box.center.z * transform.localScale.z);
+		return new Vector3(box.center.x * box.transform.localScale.x, box.center.y * box.transform.localScale.y, box.center.z * box.transform.localScale.z);
 	}
 
 	Vector3 GetBoxSize(BoxCollider box = null)
@@ -86,7 +85,7 @@ public class Ramp : MonoBehaviour {
 		{
 			box = GetComponent<BoxCollider>();
 		}
-		return new Vector3(box.size.x * transform.localScale.x, box.size.y * transform.localScale.y, box.size.z * transform.localScale.z);
+		return new Vector3(box.size.x * box.transform.localScale.x, box.size.y * box.transform.localScale.y, box.size.z * box.transform.localScale.z);
 	}
 
 	public Vector3 GetBoxMax(BoxCollider box = null)

@@ -97,9 +97,8 @@ public class SettingMaterial : MonoBehaviour {
 					// one, with changeOffsetXOdds percent chance per tick.
 					if (Mathf.Abs(offset.x-maxOffsetX*dir) < 5 && UnityEngine.Random.Range(0,100f) < changeOffsetXOdds)
 					{
-						// dir in [-1, 2) makes the target between -100 and 200 with the default
-						// maxOffsetX, so bends to one side can be twice as strong.
-						dir = UnityEngine.Random.Range(-1f,2f);		
+						// dir in [-1, 1] keeps the target within maxOffsetX to either side.
+						dir = UnityEngine.Random.Range(-1f,1f);		
 					}
 
 					float newDir = maxOffsetX*dir;
