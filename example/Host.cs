@@ -157,7 +157,7 @@ public static class Host
 		foreach (MonoBehaviour w in panel.GetComponentsInChildren<MonoBehaviour>()) {
 			if (w is UILabel label && label.enabled && !string.IsNullOrEmpty(label.text)) {
 				yield return label.name + "=" + label.text.Replace("\n", " ");
-			} else if (w is UISlider slider && slider.value > 0f) {
+			} else if (w is UISlider slider && slider.value > 0f && slider.GetComponentsInChildren<UISprite>().All(s => s.enabled)) {
 				yield return slider.name + "=" + (int)(slider.value * 100f) + "%";
 			} else if (w is UISprite sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) {
 				yield return sprite.name + "=<" + sprite.spriteName + ">";

@@ -37,6 +37,8 @@ public abstract class GameTest : IDisposable
 		// No script threw during the test.
 		Assert.Empty(Engine.errors);
 		Engine.Reset();
-		Directory.Delete(dataFolder, true);
+		if (Directory.Exists(dataFolder)) {
+			Directory.Delete(dataFolder, true);
+		}
 	}
 }

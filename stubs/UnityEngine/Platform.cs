@@ -155,7 +155,8 @@ namespace UnityEngine
 
 		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void LogError(object message) { Log("Error: " + message); }
-		public static void LogException(Exception e) { Log("Exception: " + e); }
+		// The exception and where it was thrown, on two lines.
+		public static void LogException(Exception e) { Log("Exception: " + string.Join("\n", e.ToString().Split('\n').Take(2))); }
 	}
 
 	public enum TextureFormat { Alpha8, RGB24, RGBA32 }
