@@ -92,6 +92,7 @@ public static class GameScene
 		controller.multScoreIconName = "multScore";
 		controller.impulseIconName = "impulse";
 		controller.shieldIconName = "shield";
+		controller.newHighScoreColor = Color.yellow;
 		BuildGui(controller);
 
 		foreach (MonoBehaviour b in root.GetComponentsInChildren<MonoBehaviour>(true)) {
@@ -180,14 +181,14 @@ public static class GameScene
 			if (!panelOfField.TryGetValue(f.Name, out panelName) && !panelOfHeader.TryGetValue(header, out panelName)) {
 				panelName = "";
 			}
-			if (f.Name.EndsWith("Ini")) {
-				panelName = "panelInicio";
-			} else if (f.Name.EndsWith("Shop") && t == typeof(GameObject)) {
-				panelName = "panelTienda";
-			}
-			GameObject parent = container ?? (panelName == "" ? root : made[panelName]);
-			if (f.Name.EndsWith("Ini") || (f.Name.EndsWith("Shop") && t == typeof(GameObject))) {
-				parent = made[panelName];
+			// A group's *Shop object (a shop tab) or *GO object holds the fields after it.
+			GameObject parent = panelName == "" ? root : made[panelName];
+			if (f.Name.EndsWith("Shop") && t == typeof(GameObject)) {
+				parent = made["panelTienda"];
+			} else if (container != null) {
+				parent = container;
+			} else if (f.Name.EndsWith("Ini")) {
+				parent = made["panelInicio"];
 			}
 
 			int count = t.IsArray || isList ? Length(gui, f.Name) : 1;

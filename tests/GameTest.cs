@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,15 @@ public abstract class GameTest : IDisposable
 			screen = Host.Execute(command);
 		}
 		return screen;
+	}
+
+	/// <summary>Runs frames until the condition holds, giving background work real time.</summary>
+	protected void WaitFor(Func<bool> condition) {
+		for (int i = 0; i < 2000 && !condition(); i++) {
+			Engine.Step();
+			Thread.Sleep(2);
+		}
+		Assert.True(condition());
 	}
 
 	public void Dispose() {
