@@ -33,6 +33,8 @@ public static class GameScene
 		{ "countDownAnim", "" }, { "goAnim", "" }
 	};
 
+	static readonly string[] holders = { "highScoreIniGO", "buyCar", "missionRewardHub", "dailyMissionHub" };
+
 	// The coin and bill totals stand on these panels, one label each.
 	static readonly string[] totalsPanels = { "panelInicio", "panelTienda", "panelCoinsAndBills" };
 
@@ -181,7 +183,7 @@ public static class GameScene
 			if (!panelOfField.TryGetValue(f.Name, out panelName) && !panelOfHeader.TryGetValue(header, out panelName)) {
 				panelName = "";
 			}
-			// A group's *Shop object (a shop tab) or *GO object holds the fields after it.
+			// A shop tab (*Shop) and the holders hold the fields after them in their group.
 			GameObject parent = panelName == "" ? root : made[panelName];
 			if (f.Name.EndsWith("Shop") && t == typeof(GameObject)) {
 				parent = made["panelTienda"];
@@ -230,7 +232,7 @@ public static class GameScene
 			} else {
 				f.SetValue(gui, items[0]);
 			}
-			if ((f.Name.EndsWith("Shop") || f.Name.EndsWith("GO")) && t == typeof(GameObject)) {
+			if ((f.Name.EndsWith("Shop") && t == typeof(GameObject)) || holders.Contains(f.Name)) {
 				container = made[f.Name];
 			}
 		}

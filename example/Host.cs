@@ -24,7 +24,9 @@ public static class Host
 		"panelCoinsAndBills", "panelOptions", "panelMissions", "panelDailyReward", "panelDailyMission", "panelBox"
 	};
 
-	static readonly string[] boxObjects = { "box", "boxImpulse", "boxShield", "boxFullMultiply", "boxCoin", "boxBill" };
+	static readonly string[] shownObjects = {
+		"missionRewardHub", "dailyMissionHub", "box", "boxImpulse", "boxShield", "boxFullMultiply", "boxCoin", "boxBill"
+	};
 
 	public const string Help = "commands: <GUICallbacks method> [button index], wait S, tap, swipe left|right, yes, no, ok, background, foreground, quit";
 
@@ -111,8 +113,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Each active panel with its visible labels, then the count-down, Go, the box and the open
-	/// dialog.
+	/// Each active panel with its visible labels, then the count-down, Go, the huds, the box and the
+	/// open dialog.
 	/// </summary>
 	public static string Screen() {
 		GUIControllerGP gui = GUIControllerGP.instance;
@@ -130,8 +132,9 @@ public static class Host
 		if (gui.goAnim.activeInHierarchy) {
 			shown.Add("GO!");
 		}
-		foreach (string name in boxObjects) {
-			if (((GameObject)typeof(GUIControllerGP).GetField(name).GetValue(gui)).activeInHierarchy) {
+		foreach (string name in shownObjects) {
+			object shownObject = typeof(GUIControllerGP).GetField(name).GetValue(gui);
+			if ((shownObject as GameObject ?? ((Component)shownObject).gameObject).activeInHierarchy) {
 				shown.Add(name);
 			}
 		}

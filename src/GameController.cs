@@ -153,6 +153,7 @@ public class GameController : MonoBehaviour
 
 	public void SaveMe() {
 		saveMeCounting = false;
+		saveMePaused = false;
 		if (saveMeUsed) {
 			GameAttribute.gameAttribute.saveMeCount++;
 		} else {

@@ -203,13 +203,13 @@ public class RaceTests : GameTest
 		Until(() => GameController.instace.IsPlaying());
 		Until(() => Gui.panelScore.activeSelf);
 		Do("OnClickGPNext");
-		Assert.True(Gui.panelTienda.activeSelf && !GameController.instace.IsPlaying());
+		Assert.True(Gui.panelInicio.activeSelf && !GameController.instace.IsPlaying());
 
 		Do("OnClickMMPlay");
 		Until(() => Gui.panelScore.activeSelf);
+		// Replay goes through the start screen's next button: the shop, after the first play.
 		Do("OnClickGPReplay");
-		Until(() => GameController.instace.IsPlaying());
-		Assert.Equal(0f, Run.distance);
+		Assert.True(Gui.panelTienda.activeSelf && !GameController.instace.IsPlaying());
 	}
 
 	[Fact]
