@@ -33,7 +33,6 @@ public class GameController : MonoBehaviour
 	public int tutorialStep;
 
 	private bool playing;
-	private int recording;
 	private bool saveMeCounting, saveMePaused;
 	private float saveMeLeft;
 
@@ -109,12 +108,14 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts raceTime until the next recording starts.
+	/// Counts raceTime from the start of the race until it ends.
 	/// </summary>
 	public IEnumerator StartRecording() {
-		int run = ++recording;
+		while (!GameAttribute.gameAttribute.isPlaying) {
+			yield return null;
+		}
 		raceTime = 0f;
-		while (run == recording) {
+		while (IsPlaying()) {
 			yield return null;
 			raceTime += Time.deltaTime;
 		}
@@ -126,6 +127,7 @@ public class GameController : MonoBehaviour
 		saveMeUsed = false;
 		saveMeCounting = false;
 		saveMePaused = false;
+		GetPlayerController().ResetItems();
 		MoveScene.move();
 		MoveFloor.move();
 		Missions.instance.StartRace();

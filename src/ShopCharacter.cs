@@ -484,10 +484,9 @@ public class ShopCharacter : MonoBehaviour
 			GameObject car = players[i].player;
 			car.SetActive(true);
 			car.transform.position = startPositions[i];
-			Animator animator = car.GetComponent<Animator>();
-			animator.SetBool(introBool, false);
-			animator.SetBool(raceBool, false);
 		}
+		SetCarsBool(introBool, false);
+		SetCarsBool(raceBool, false);
 		enemyFollow.transform.position = enemyStartPosition;
 		enemyAnimation = false;
 		CameraFollow.instace.transform.rotation = cameraStartRotation;

@@ -11,7 +11,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		public void SetVector(string property, Vector4 value) { vectors[property] = value; }
 		public Vector4 GetVector(string property) { return vectors.TryGetValue(property, out Vector4 v) ? v : Vector4.zero; }
@@ -19,8 +18,7 @@ namespace UnityEngine
 		public float GetFloat(string property) { return floats.TryGetValue(property, out float f) ? f : 0f; }
 		public void SetTextureScale(string property, Vector2 value) { scales[property] = value; }
 		public Vector2 GetTextureScale(string property) { return scales.TryGetValue(property, out Vector2 v) ? v : new Vector2(1, 1); }
-		public void SetTextureOffset(string property, Vector2 value) { offsets[property] = value; }
-		public Vector2 GetTextureOffset(string property) { return offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero; }
+		public Vector2 GetTextureOffset(string property) { return Vector2.zero; }
 	}
 
 	public static class Shader
@@ -29,8 +27,6 @@ namespace UnityEngine
 
 		public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
 		public static void SetGlobalVector(string name, Vector4 value) { globals[name] = value; }
-		public static float GetGlobalFloat(string name) { return globals.TryGetValue(name, out object v) ? (float)v : 0f; }
-		public static Vector4 GetGlobalVector(string name) { return globals.TryGetValue(name, out object v) ? (Vector4)v : Vector4.zero; }
 	}
 
 	public class Renderer : Behaviour
@@ -96,8 +92,6 @@ namespace UnityEngine
 		public void CrossFade(string clipName) { Play(clipName); }
 
 		public bool isPlaying { get { return playing != null && Time.time - startTime < playing.length; } }
-
-		public string clipPlaying { get { return isPlaying ? playing.name : null; } }
 	}
 
 	public class Animator : Behaviour
@@ -107,7 +101,6 @@ namespace UnityEngine
 		public float speed = 1f;
 
 		public void SetBool(string boolName, bool value) { bools[boolName] = value; }
-		public bool GetBool(string boolName) { return bools.TryGetValue(boolName, out bool b) && b; }
 	}
 
 	public class AudioClip : Object

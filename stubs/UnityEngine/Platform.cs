@@ -66,11 +66,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Data.strings[key] = value; }
 
-		public static bool HasKey(string key)
-		{
-			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-		}
-
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
 	}
 
@@ -84,7 +79,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -92,13 +86,12 @@ namespace UnityEngine
 	/// <summary>Set by the host for one frame; cleared after it.</summary>
 	public static class Input
 	{
-		public static bool mouseDown, mouseUp, mouseHeld;
+		public static bool mouseDown, mouseUp;
 		public static Vector3 mousePosition;
 		public static readonly List<Touch> touches = new List<Touch>();
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && (mouseHeld || mouseDown); }
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 
@@ -111,7 +104,6 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			EndFrame();
-			mouseHeld = false;
 			mousePosition = Vector3.zero;
 		}
 	}
@@ -153,7 +145,6 @@ namespace UnityEngine
 			Console.WriteLine(line);
 		}
 
-		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void LogError(object message) { Log("Error: " + message); }
 		// The exception and where it was thrown, on two lines.
 		public static void LogException(Exception e) { Log("Exception: " + string.Join("\n", e.ToString().Split('\n').Take(2))); }
@@ -217,8 +208,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return download.IsCompleted; } }
-
-		public string error { get { return download.IsFaulted ? download.Exception.InnerException.Message : null; } }
 
 		public byte[] bytes { get { return isDone && !download.IsFaulted ? download.Result : null; } }
 
