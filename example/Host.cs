@@ -113,8 +113,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// Each active panel with its visible labels, then the count-down, Go, the huds, the box and the
-	/// open dialog.
+	/// Each active panel with its visible labels, then the count-down, Go, the huds, the box, the
+	/// tutorial's hint and the open dialog.
 	/// </summary>
 	public static string Screen() {
 		GUIControllerGP gui = GUIControllerGP.instance;
@@ -136,6 +136,12 @@ public static class Host
 			object shownObject = typeof(GUIControllerGP).GetField(name).GetValue(gui);
 			if ((shownObject as GameObject ?? ((Component)shownObject).gameObject).activeInHierarchy) {
 				shown.Add(name);
+			}
+		}
+		GameController game = GameController.instace;
+		for (int i = 0; i < game.tutorialHints.Length; i++) {
+			if (game.tutorialHints[i].activeInHierarchy) {
+				shown.Add("hint: " + game.tutorialSteps[i]);
 			}
 		}
 		if (shown.Count > 0) {

@@ -11,7 +11,6 @@ public static class Program
 		GameObject root = GameScene.Build();
 		root.SetActive(true);
 		Console.WriteLine(Host.Help);
-		Console.WriteLine(Host.Screen());
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			Console.WriteLine("> " + line);
