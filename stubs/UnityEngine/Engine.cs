@@ -119,7 +119,7 @@ namespace UnityEngine
 		public static void Broadcast(string methodName, object value)
 		{
 			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy).ToList()) {
-				Call(b, methodName, value);
+				Invoke(b, methodName, value, false);
 			}
 		}
 
@@ -186,15 +186,6 @@ namespace UnityEngine
 				methods[(type, name)] = found;
 			}
 			return found;
-		}
-
-		internal static bool Call(MonoBehaviour b, string name, object arg)
-		{
-			if (Find(b.GetType(), name) == null) {
-				return false;
-			}
-			Invoke(b, name, arg, false);
-			return true;
 		}
 
 		// Calls a script's method by name. An exception is logged and kept, and the frame goes on.
@@ -303,6 +294,13 @@ namespace UnityEngine
 			}
 		}
 
+		static void SendTrigger(Collider to, Collider other)
+		{
+			foreach (MonoBehaviour b in to.gameObject.GetComponents().OfType<MonoBehaviour>()) {
+				Invoke(b, "OnTriggerEnter", other, false);
+			}
+		}
+
 		static void CheckTriggers()
 		{
 			List<Collider> live = components.OfType<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
@@ -317,8 +315,8 @@ namespace UnityEngine
 			}
 			foreach ((Collider a, Collider b) in now) {
 				if (!touching.Contains((a, b))) {
-					a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
-					b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+					SendTrigger(a, b);
+					SendTrigger(b, a);
 				}
 			}
 			touching.Clear();

@@ -117,26 +117,11 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList()) {
-				received |= Engine.Call(b, methodName, value);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-			}
-		}
-
+		// Calls the method on every script of this object and its active children.
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
 			foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>()) {
-				Engine.Call(b, methodName, value);
+				Engine.Invoke(b, methodName, null, false);
 			}
 		}
 
@@ -167,13 +152,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
 		public T GetComponentInParent<T>() where T : class { return owner.GetComponentInParent<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
 	}
 
 	public class Behaviour : Component

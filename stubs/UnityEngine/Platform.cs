@@ -145,7 +145,6 @@ namespace UnityEngine
 			Console.WriteLine(line);
 		}
 
-		public static void LogError(object message) { Log("Error: " + message); }
 		// The exception and where it was thrown, on two lines.
 		public static void LogException(Exception e) { Log("Exception: " + string.Join("\n", e.ToString().Split('\n').Take(2))); }
 	}
