@@ -162,27 +162,17 @@ public class ShopCharacter : MonoBehaviour
 
 	/// <summary>
 	/// Takes the price from the saved coins or bills and shows the new total; false when short.
-	/// The caller saves to disk once it has granted what was paid for.
 	/// </summary>
 	private bool Pay(int price, PriceType priceType) {
-		if (priceType == PriceType.Coin) {
-			int coin = GameData.LoadCoin();
-			if (coin < price) {
-				return false;
-			}
-			GameData.SaveCoin(coin - price);
-			GUIControllerGP.instance.SetTotalCoins(coin - price);
-			return true;
-		} else if (priceType == PriceType.Bill) {
-			int bill = GameData.LoadBill();
-			if (bill < price) {
-				return false;
-			}
-			GameData.SaveBill(bill - price);
-			GUIControllerGP.instance.SetTotalBills(bill - price);
-			return true;
+		if (priceType == PriceType.Euros) {
+			return false;
 		}
-		return false;
+		bool coin = priceType == PriceType.Coin;
+		if ((coin ? GameData.LoadCoin() : GameData.LoadBill()) < price) {
+			return false;
+		}
+		GiveItem(coin ? BoxItem.Coin : BoxItem.Bill, -price);
+		return true;
 	}
 
 	/// <summary>
@@ -262,11 +252,7 @@ public class ShopCharacter : MonoBehaviour
 	/// Its content is drawn when the box is opened (UseBox).
 	/// </summary>
 	public bool BuyBox() {
-		if (!Pay(boxPrice, PriceType.Bill)) {
-			return false;
-		}
-		GameData.SaveToDisk();
-		return true;
+		return Pay(boxPrice, PriceType.Bill);
 	}
 
 	public int GetImpulsesOwned() {
