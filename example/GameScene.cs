@@ -183,11 +183,11 @@ public static class GameScene
 			if (!panelOfField.TryGetValue(f.Name, out panelName) && !panelOfHeader.TryGetValue(header, out panelName)) {
 				panelName = "";
 			}
-			// A shop tab (*Shop) and the holders hold the fields after them in their group.
+			// A shop tab (*Shop) and the holders hold the fields after them in their group, up to the next holder.
 			GameObject parent = panelName == "" ? root : made[panelName];
 			if (f.Name.EndsWith("Shop") && t == typeof(GameObject)) {
 				parent = made["panelTienda"];
-			} else if (container != null) {
+			} else if (container != null && !holders.Contains(f.Name)) {
 				parent = container;
 			} else if (f.Name.EndsWith("Ini")) {
 				parent = made["panelInicio"];

@@ -11,6 +11,13 @@ public class AppEventHandler : MonoBehaviour
 		AudioListener.pause = pause;
 	}
 
+	// A player who accepted sign-in once is signed in at every start.
+	void Start() {
+		if (GameData.LoadShowingLeaderboard()) {
+			AlleTro.Bridge.initGameCenterManager();
+		}
+	}
+
 	public static bool IsPlayerGameCenterAuthenticated() {
 		return AlleTro.Bridge.isPlayerAuthenticated();
 	}

@@ -32,7 +32,7 @@ public class GameController : MonoBehaviour
 	[HideInInspector]
 	public int tutorialStep;
 
-	private bool playing;
+	private bool playing, intro;
 	private bool saveMeCounting, saveMePaused;
 	private float saveMeLeft;
 
@@ -108,13 +108,15 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts raceTime from the start of the race until it ends.
+	/// raceTime is 0 from the intro on and counts from the start of the race until it ends.
 	/// </summary>
 	public IEnumerator StartRecording() {
+		raceTime = 0f;
+		intro = true;
 		while (!GameAttribute.gameAttribute.isPlaying) {
 			yield return null;
 		}
-		raceTime = 0f;
+		intro = false;
 		while (IsPlaying()) {
 			yield return null;
 			raceTime += Time.deltaTime;
@@ -191,8 +193,9 @@ public class GameController : MonoBehaviour
 		GUIControllerGP.instance.StopPlaying();
 	}
 
+	// The first play's race, its intro included.
 	public bool IsDoingTutorial() {
-		return firstPlay && playing;
+		return firstPlay && (playing || intro);
 	}
 
 	public int GetTutorialStepInd(string step) {
@@ -200,7 +203,7 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A step every tutorialStepDistance of score. The shield step gives a shield to use; after the
+	/// A step every tutorialStepDistance of score. The shield step gives a shield to use; at the
 	/// last step the tutorial ends.
 	/// </summary>
 	private void UpdateTutorial() {
@@ -209,6 +212,8 @@ public class GameController : MonoBehaviour
 		}
 		tutorialStep++;
 		if (tutorialStep == tutorialSteps.Length) {
+			// Over for the rules at once; the last hint stays 2 s more.
+			firstPlay = false;
 			StartCoroutine("EndTutorial");
 			return;
 		}
@@ -224,7 +229,6 @@ public class GameController : MonoBehaviour
 	IEnumerator EndTutorial() {
 		yield return new WaitForSeconds(2f);
 		TutorialHide();
-		firstPlay = false;
 		GameData.SaveFirstPlay(false);
 		GameData.SaveToDisk();
 	}

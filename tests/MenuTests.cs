@@ -137,6 +137,11 @@ public class MenuTests : GameTest
 		Do("OnClickOMLeaderboard");
 		Assert.Null(AlleTro.Dialog.open);
 		Assert.Contains("Bridge: showLeaderboard YOUR_LEADERBOARD_ID", Debug.Lines);
+
+		// The next start signs in again.
+		StartGame();
+		Do("wait 1");
+		Assert.True(AppEventHandler.IsPlayerGameCenterAuthenticated());
 	}
 
 	[Fact]

@@ -47,9 +47,12 @@ public class MissionsTests : GameTest
 		Assert.Contains("buyMissionLabelsMM[0]=Consigue 500 puntos en una carrera", screen);
 		Assert.Contains("Dialog: Clasificación | ¿Iniciar sesión para ver la clasificación?", screen);
 
-		screen = Do("no", "OnClickMMChangeLanguage", "OnClickOpenOptions");
-		Assert.Contains("language=English", screen);
-		Assert.Contains("buyMissionLabelsMM[0]=Score 500 points in a race", screen);
+		// The chosen language is kept for the next start.
+		Do("no");
+		StartGame();
+		Assert.Contains("language=Spanish", Do("wait 1", "OnClickOpenOptions"));
+		Assert.Contains("language=English", Do("OnClickMMChangeLanguage"));
+		Assert.Contains("buyMissionLabelsMM[0]=Score 500 points in a race", Do("OnClickCloseOptions", "OnClickOpenMissions"));
 	}
 
 	[Fact]

@@ -53,7 +53,7 @@ public class RaceTests : GameTest
 		Assert.True(Seen(() => Gui.itemIcon1.enabled && Gui.itemIcon1.spriteName == "nitro", 10f));
 		Assert.True(Run.coin > 0 && Run.distance > 0f);
 		Assert.Contains("score=" + (int)Run.distance, Host.Screen());
-		Assert.True(Seen(() => Gui.dailyMissionHub.gameObject.activeSelf, 10f));
+		Assert.True(Seen(() => Host.Screen().Contains("dailyMissionHubText1="), 10f));
 		Assert.True(Seen(() => Gui.scoreAdd.gameObject.activeSelf && Gui.scoreAdd.text != "", 30f));
 	}
 
@@ -76,14 +76,23 @@ public class RaceTests : GameTest
 
 	[Fact]
 	public void TutorialHintsByStepGivesAShieldAndEndsFirstPlay() {
+		GameData.SaveShields(1);
 		Race(true);
 		GameController gc = GameController.instace;
 		Assert.True(gc.tutorialHints[0].activeSelf);
+		// No item buttons in the tutorial, from its intro on.
+		Assert.False(Gui.singleUseItem2.gameObject.activeSelf);
 		Until(() => gc.tutorialHints[1].activeSelf);
-		Assert.Equal(1, GameData.LoadShields());
+		Assert.Equal(2, GameData.LoadShields());
 		Assert.True(Gui.singleUseItem2.gameObject.activeSelf);
 		Do("OnClickGPUseShield");
 		Assert.True(Car.IsShieldActive());
+
+		// Past the last step the shield works while the last hint still shows.
+		Until(() => gc.tutorialStep == gc.tutorialSteps.Length);
+		Car.timeShield = 0f;
+		Do("OnClickGPUseShield");
+		Assert.True(Car.IsShieldActive() && gc.tutorialHints[1].activeSelf);
 		Until(() => !GameData.LoadFirstPlay());
 		Assert.False(gc.tutorialHints[0].activeSelf || gc.tutorialHints[1].activeSelf);
 		Assert.False(GameController.instace.firstPlay);
@@ -112,6 +121,18 @@ public class RaceTests : GameTest
 		Do("OnClickGPUseShield");
 		Until(() => Car.transform.position.z > 205f);
 		Assert.Equal(1, Run.life);
+	}
+
+	[Fact]
+	public void ItemButtonsShowForTheirDurationInEveryRace() {
+		GameData.SaveImpulses(1);
+		Race();
+		Engine.Run(8f);
+		Do("OnClickGPPause", "OnClickGPHome", "OnClickMMPlay");
+		Until(() => GameController.instace.IsPlaying());
+		Assert.True(Gui.singleUseItem1.gameObject.activeSelf);
+		Do("wait 5.1");
+		Assert.False(Gui.singleUseItem1.gameObject.activeSelf);
 	}
 
 	[Fact]

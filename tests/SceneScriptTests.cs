@@ -189,8 +189,10 @@ public class SceneScriptTests : GameTest
 		Assert.False(query.MultiplePlatformAfterRamp());
 		Assert.Equal(new Vector3(-20f, 0f, 0f).x, query.GetRampRot().eulerAngles.x - 360f, 2);
 		Assert.Equal(20f, query.GetRampInvRot().eulerAngles.x, 2);
-		Assert.Equal(new Vector3(1f, 2f, 13f), query.GetGroundRampMax());
-		Assert.Equal(new Vector3(-1f, -2f, 7f), query.GetGroundRampMin());
+		// The box around the tilted box: 2 cos 20 + 3 sin 20 high, 2 sin 20 + 3 cos 20 long.
+		Vector3 max = query.GetGroundRampMax(), min = query.GetGroundRampMin();
+		Assert.True((max - new Vector3(1f, 2.905f, 13.504f)).magnitude < 0.001f);
+		Assert.True((min - new Vector3(-1f, -2.905f, 6.496f)).magnitude < 0.001f);
 		// The platform's box scaled by the platform's own scale: 2 + 0.5 * 2 + 3 * 2 / 2.
 		Assert.Equal(6f, query.GetPlatformHeight(), 3);
 	}

@@ -1,5 +1,5 @@
 // Stand-in for I2 Localization: the languages file (Resources/I2Languages, CSV with a header row
-// "Key,<language>,...") loaded on first use, the current language, term translations, and Localize
+// "Key,<language>,...") loaded on first use, the current language (kept in PlayerPrefs), term translations, and Localize
 // components that set their UILabel to the translation of their term.
 using System.Collections.Generic;
 using System.Linq;
@@ -11,12 +11,11 @@ namespace I2.Loc
 	public static class LocalizationManager
 	{
 		static List<LanguageSource> sources;
-		static string current;
 		internal static readonly List<Localize> localizers = new List<Localize>();
 
 		static LocalizationManager()
 		{
-			Engine.OnReset += () => { sources = null; current = null; localizers.Clear(); };
+			Engine.OnReset += () => { sources = null; localizers.Clear(); };
 		}
 
 		public static List<LanguageSource> Sources {
@@ -31,11 +30,11 @@ namespace I2.Loc
 
 		public static List<string> GetAllLanguages() { return Sources[0].languages.ToList(); }
 
-		/// <summary>Starts as the first language; setting it localizes every Localize again.</summary>
+		/// <summary>Kept in PlayerPrefs, the first language until one is chosen; setting it localizes every Localize again.</summary>
 		public static string CurrentLanguage {
-			get { return current ?? Sources[0].languages.FirstOrDefault(); }
+			get { return PlayerPrefs.GetString("I2 Language", Sources[0].languages.FirstOrDefault()); }
 			set {
-				current = value;
+				PlayerPrefs.SetString("I2 Language", value);
 				foreach (Localize l in localizers.ToList()) {
 					l.OnLocalize();
 				}

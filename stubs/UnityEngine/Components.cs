@@ -53,13 +53,17 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		// Axis-aligned box from the transform's position and scale; rotation is not applied.
+		// The axis-aligned box around the rotated, scaled box.
 		public override Bounds bounds {
 			get {
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
+				Vector3 half = Vector3.Scale(transform.lossyScale, size) / 2f;
+				Quaternion r = transform.rotation;
+				Vector3 extents = Abs(r * new Vector3(half.x, 0f, 0f)) + Abs(r * new Vector3(0f, half.y, 0f)) + Abs(r * new Vector3(0f, 0f, half.z));
+				return new Bounds(transform.TransformPoint(center), extents * 2f);
 			}
 		}
+
+		static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
 	}
 
 	public class AnimationClip : Object
