@@ -265,6 +265,8 @@ public static class GameScene
 			go.GetComponent<UIAnchor>().relativeOffset.y = 0.1f * int.Parse(field.Substring("itemBar".Length));
 		} else if (field == "buyMissionLabelsMM" || field == "missionLabelsGP") {
 			go.AddComponent<I2.Loc.Localize>();
+		} else if (field == "dailyRewardActiveIcon") {
+			go.GetComponent<UISprite>().spriteName = "today";
 		} else if (field == "backgrounds") {
 			go.AddComponent<UITexture>();
 		} else if (field == "fogsU" || field == "fogsD") {

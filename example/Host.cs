@@ -25,29 +25,44 @@ public static class Host
 	};
 
 	static readonly string[] shownObjects = {
-		"missionRewardHub", "dailyMissionHub", "box", "boxImpulse", "boxShield", "boxFullMultiply", "boxCoin", "boxBill"
+		"missionRewardHub", "dailyMissionHub", "box", "boxImpulse", "boxShield", "boxFullMultiply", "boxCoin", "boxBill", "getRewardIcon"
 	};
+
+	// Between background and foreground the app is paused and no frames run.
+	static bool away;
+
+	static Host() {
+		Engine.OnReset += () => away = false;
+	}
 
 	public const string Help = "commands: <GUICallbacks method> [button index], wait S, tap, swipe left|right, yes, no, ok, background, foreground, quit";
 
 	/// <summary>
-	/// Runs one command and returns the screen after it; null for quit.
+	/// Runs one command and returns the screen after it; null for quit, which saves PlayerPrefs as
+	/// Unity does when the app quits.
 	/// </summary>
 	public static string Execute(string line) {
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) {
 			return Screen();
 		}
+		float seconds;
 		switch (words[0]) {
 			case "quit":
+				PlayerPrefs.Save();
 				return null;
 			case "wait":
-				Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+				if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) {
+					return Unknown(line);
+				}
+				if (!away) {
+					Engine.Run(seconds);
+				}
 				break;
 			case "tap":
 				Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0f);
 				Input.mouseDown = true;
-				Engine.Step();
+				Step();
 				break;
 			case "swipe":
 				Swipe(words.Length > 1 && words[1] == "left");
@@ -57,27 +72,38 @@ public static class Host
 				if (AlleTro.Dialog.open != null) {
 					AlleTro.Dialog.open.Answer(words[0] == "yes");
 				}
-				Engine.Step();
+				Step();
 				break;
 			case "ok":
 				if (AlleTro.Message.open != null) {
 					AlleTro.Message.open.Answer();
 				}
-				Engine.Step();
+				Step();
 				break;
 			case "background":
 			case "foreground":
-				Engine.Broadcast("OnApplicationPause", words[0] == "background");
-				Engine.Step();
+				away = words[0] == "background";
+				Engine.Broadcast("OnApplicationPause", away);
+				Step();
 				break;
 			default:
-				if (!Click(words[0], words.Length > 1 ? int.Parse(words[1]) : -1)) {
-					return "unknown command: " + line + "\n" + Help;
+				if (!Click(words[0], words.Length > 1 ? words[1] : null)) {
+					return Unknown(line);
 				}
-				Engine.Step();
+				Step();
 				break;
 		}
 		return Screen();
+	}
+
+	static string Unknown(string line) {
+		return "unknown command: " + line + "\n" + Help;
+	}
+
+	static void Step() {
+		if (!away) {
+			Engine.Step();
+		}
 	}
 
 	// A drag across most of the screen's width: left goes from right to left.
@@ -86,21 +112,26 @@ public static class Host
 		float to = UnityEngine.Screen.width * (left ? 0.2f : 0.8f);
 		Input.mousePosition = new Vector3(from, UnityEngine.Screen.height / 2f, 0f);
 		Input.mouseDown = true;
-		Engine.Step();
+		Step();
 		Input.mousePosition = new Vector3(to, UnityEngine.Screen.height / 2f, 0f);
 		Input.mouseUp = true;
-		Engine.Step();
+		Step();
 	}
 
-	static bool Click(string method, int index) {
+	// False when there is no such method, or a button index is missing or not one of its buttons.
+	static bool Click(string method, string index) {
 		MethodInfo m = typeof(GUICallbacks).GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
 		if (m == null) {
 			return false;
 		}
 		string buttons;
-		if (index >= 0 && indexedButtons.TryGetValue(method, out buttons)) {
+		if (indexedButtons.TryGetValue(method, out buttons)) {
 			Array array = (Array)typeof(GUIControllerGP).GetField(buttons).GetValue(GUIControllerGP.instance);
-			object button = array.GetValue(index);
+			int i;
+			if (!int.TryParse(index, out i) || i < 0 || i >= array.Length) {
+				return false;
+			}
+			object button = array.GetValue(i);
 			UIButton.current = button as UIButton ?? ((GameObject)button).GetComponent<UIButton>();
 		}
 		try {
@@ -108,13 +139,15 @@ public static class Host
 		} catch (TargetInvocationException e) {
 			Engine.errors.Add(e.InnerException);
 			Debug.LogException(e.InnerException);
+		} finally {
+			UIButton.current = null;
 		}
 		return true;
 	}
 
 	/// <summary>
-	/// Each active panel with its visible labels, then the count-down, Go, the huds, the box, the
-	/// tutorial's hint and the open dialog.
+	/// Each active panel with its visible labels, then the sound, the count-down, Go, the huds, the
+	/// box, the reward alert, the hidden play GUI, the tutorial's hint and the open dialog.
 	/// </summary>
 	public static string Screen() {
 		GUIControllerGP gui = GUIControllerGP.instance;
@@ -125,6 +158,8 @@ public static class Host
 				text.Append(name.Substring("panel".Length)).Append(": ").AppendLine(string.Join(" | ", Widgets(panel)));
 			}
 		}
+		text.AppendLine("Sound: listener " + (AudioListener.pause ? "paused" : "on") + " | volume=" + AudioListener.volume
+			+ " | music=" + SoundManager.instance.musicSound.volume + " | nitro=" + SoundManager.instance.musicNitro.volume);
 		List<string> shown = new List<string>();
 		if (gui.countDownAnim.activeInHierarchy) {
 			shown.Add("COUNT-DOWN");
@@ -134,9 +169,13 @@ public static class Host
 		}
 		foreach (string name in shownObjects) {
 			object shownObject = typeof(GUIControllerGP).GetField(name).GetValue(gui);
-			if ((shownObject as GameObject ?? ((Component)shownObject).gameObject).activeInHierarchy) {
+			Array many = shownObject as Array ?? new[] { shownObject };
+			if (many.Cast<object>().Any(o => (o as GameObject ?? ((Component)o).gameObject).activeInHierarchy)) {
 				shown.Add(name);
 			}
+		}
+		if (!gui.playGUI[0].activeSelf) {
+			shown.Add("playGUI hidden");
 		}
 		GameController game = GameController.instace;
 		for (int i = 0; i < game.tutorialHints.Length; i++) {
@@ -156,11 +195,14 @@ public static class Host
 		return text.ToString().TrimEnd();
 	}
 
-	// Labels with text, sliders with a value and sprites with an icon name, shown and enabled.
+	// ON/OFF, level bars, labels with text, sliders with a value, sprites with an icon name and
+	// textures with a picture, shown and enabled.
 	static IEnumerable<string> Widgets(GameObject panel) {
 		foreach (Transform t in panel.GetComponentsInChildren<Transform>()) {
 			if (t.name == "ON" || t.name == "OFF") {
 				yield return t.parent.name + "=" + t.name;
+			} else if (t.name == "Bars") {
+				yield return t.parent.name + "=level " + t.Cast<Transform>().Last(c => c.gameObject.activeSelf).name;
 			}
 		}
 		foreach (MonoBehaviour w in panel.GetComponentsInChildren<MonoBehaviour>()) {
@@ -170,6 +212,8 @@ public static class Host
 				yield return slider.name + "=" + (int)(slider.value * 100f) + "%";
 			} else if (w is UISprite sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) {
 				yield return sprite.name + "=<" + sprite.spriteName + ">";
+			} else if (w is UITexture picture && picture.enabled && picture.mainTexture != null) {
+				yield return picture.name + "=<" + picture.mainTexture.width + "x" + picture.mainTexture.height + ">";
 			}
 		}
 	}

@@ -11,8 +11,9 @@ public static class Program
 		GameObject root = GameScene.Build();
 		root.SetActive(true);
 		Console.WriteLine(Host.Help);
-		string line;
-		while ((line = Console.ReadLine()) != null) {
+		while (true) {
+			// The end of input quits too.
+			string line = Console.ReadLine() ?? "quit";
 			Console.WriteLine("> " + line);
 			string screen = Host.Execute(line);
 			if (screen == null) {

@@ -42,24 +42,23 @@ public class MenuTests : GameTest
 		StartGame();
 		string screen = Do("wait 1", "OnClickOpenOptions", "OnClickMMSound");
 		Assert.Contains("\"sound\":0", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
-		Assert.True(AudioListener.pause);
 		Assert.Contains("soundBttMM=OFF", screen);
-		Assert.Contains("soundBttMM=ON", Do("OnClickMMSound"));
-		Assert.False(AudioListener.pause);
+		Assert.Contains("Sound: listener paused", screen);
+		screen = Do("OnClickMMSound");
+		Assert.Contains("soundBttMM=ON", screen);
+		Assert.Contains("Sound: listener on", screen);
 		Assert.True(GameData.LoadSound());
 
-		Do("OnClickMMTestButtonSound");
-		Assert.Equal((0f, 0f), (SoundManager.instance.musicSound.volume, SoundManager.instance.musicNitro.volume));
-		Do("OnClickMMTestButtonSound");
-		Assert.Equal((0.8f, 0.8f), (SoundManager.instance.musicSound.volume, SoundManager.instance.musicNitro.volume));
+		Assert.Contains("music=0 | nitro=0", Do("OnClickMMTestButtonSound"));
+		Assert.Contains("music=0.8 | nitro=0.8", Do("OnClickMMTestButtonSound"));
 	}
 
 	[Fact]
 	public void TestButtonTogglesThePlayGui() {
 		StartGame();
-		Do("wait 1", "OnClickMMTestButtonGUI");
+		Assert.Contains("playGUI hidden", Do("wait 1", "OnClickMMTestButtonGUI"));
 		Assert.All(Gui.playGUI, g => Assert.False(g.activeSelf));
-		Do("OnClickMMTestButtonGUI");
+		Assert.DoesNotContain("playGUI hidden", Do("OnClickMMTestButtonGUI"));
 		Assert.All(Gui.playGUI, g => Assert.True(g.activeSelf));
 	}
 
@@ -95,15 +94,28 @@ public class MenuTests : GameTest
 		Assert.Equal(12, Gui.iconCrossPromotionUp.mainTexture.width);
 		Assert.Equal(4, Gui.iconCrossPromotionDown.mainTexture.width);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "iconUp.png")));
-		Do("OnClickMMCrossPromotionUp");
+		Assert.Contains("iconCrossPromotionUp=<12x4> | iconCrossPromotionDown=<4x4>", Do("OnClickMMCrossPromotionUp"));
 		Assert.Contains("Bridge: viewStoreProduct store://first", Debug.Lines);
 
-		// The next start reads the cache, even with the server unreachable.
+		// After quit the next start reads the cache, even with the server unreachable.
+		Do("quit");
+		Engine.Reset();
 		Environment.SetEnvironmentVariable("PARSE_DATA", null);
 		StartGame();
-		Do("wait 1");
+		Do("wait 1", "OnClickMMCrossPromotionUp");
 		Assert.True(Gui.crossPromotion.enabled);
 		Assert.Equal(12, Gui.iconCrossPromotionUp.mainTexture.width);
+		Assert.Contains("Bridge: viewStoreProduct store://first", Debug.Lines);
+	}
+
+	[Fact]
+	public void MistypedCommandsPrintTheHelpAndRunNothing() {
+		StartGame();
+		foreach (string command in new[] { "wait", "wait x", "OnClickPackCoins x", "OnClickPackBills 5", "OnClickPackCoins", "dance" }) {
+			Assert.StartsWith("unknown command: " + command + "\n", Do(command));
+		}
+		Do("wait 1", "OnClickOpenCoinsAndBills", "OnClickPackCoins 1");
+		Assert.Null(UIButton.current);
 	}
 
 	[Fact]

@@ -27,7 +27,7 @@ public class MissionsTests : GameTest
 	[Fact]
 	public void DailyRewardGivesTheFirstDaysCoinsOncePerDay() {
 		StartGame();
-		Assert.Contains("DailyReward: dailyRewardAmount[0]=100 | dailyRewardAmount[1]=200", Do("wait 1"));
+		Assert.Contains("DailyReward: dailyRewardActiveIcon[0]=<today> | dailyRewardAmount[0]=100 | dailyRewardAmount[1]=200", Do("wait 1"));
 
 		string screen = Do("OnClickDoDailyReward");
 		Assert.DoesNotContain("DailyReward:", screen);
@@ -88,13 +88,16 @@ public class MissionsTests : GameTest
 		string screen = Do("wait 8", "OnClickOpenDailyMission");
 		Assert.Contains("Score:", screen);
 		Assert.Contains("symbolDMLabel1=0 | symbolDMLabel2=0 | symbolDMLabel3=0 | symbolDMLabel4=0 | messageDM=Mission done! Take your reward", screen);
+		Assert.Contains("getRewardIcon", screen);
 		int coins = GameData.LoadCoin();
 
 		screen = Do("OnClickDoDailyMission", "OnClickDoDailyMission");
 		Assert.Contains("messageDM=Reward taken. Next mission in: | timeDM=", screen);
 		Assert.Equal(coins + 500, GameData.LoadCoin());
 		Assert.Contains("\"rewardDailyMission\":1", Saved());
-		Do("OnClickCloseDailyMission");
+		screen = Do("OnClickCloseDailyMission");
+		Assert.DoesNotContain("DailyMission:", screen);
+		Assert.DoesNotContain("getRewardIcon", screen);
 	}
 
 	[Fact]
@@ -127,7 +130,7 @@ public class MissionsTests : GameTest
 		GameData.SaveNumDailyReward(2);
 		StartGame();
 
-		Assert.Equal(shown, Do("wait 1").Contains("DailyReward:"));
+		Assert.Equal(shown, Do("wait 1").Contains("DailyReward: dailyRewardActiveIcon[2]=<today>"));
 		Do("OnClickMMBack", "OnClickDoDailyReward");
 		Assert.Equal(coins, GameData.LoadCoin());
 		Assert.Contains("\"numDailyReward\":" + num, Saved());

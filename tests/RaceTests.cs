@@ -162,6 +162,10 @@ public class RaceTests : GameTest
 		Assert.True(Gui.countDownAnim.activeSelf && !Run.suspended);
 		Do("wait 3.8");
 		Assert.True(Run.distance > distance);
+
+		// No frames run while away: the save-me count-down waits too.
+		Until(() => Run.life == 0);
+		Assert.Contains("SaveMe:", Do("background", "wait 10", "foreground"));
 	}
 
 	[Fact]

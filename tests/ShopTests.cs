@@ -114,9 +114,8 @@ public class ShopTests : GameTest
 		Assert.Equal("500", Label(screen, "nitroPrice"));
 		Assert.Equal("500", Label(screen, "magnetPrice"));
 		Assert.Equal("500", Label(screen, "multScorePrice"));
-		Assert.True(Gui.nitroShop.transform.Find("Bars/1").gameObject.activeSelf);
-		Assert.False(Gui.nitroShop.transform.Find("Bars/0").gameObject.activeSelf);
-		Assert.True(Gui.multScoreIni.transform.Find("Bars/1").gameObject.activeSelf);
+		Assert.Equal("level 1", Label(screen, "nitroShop"));
+		Assert.Equal("level 1", Label(Do("OnClickMMBack"), "multScoreIni"));
 		Assert.Contains("\"nitroLevel0\":1,\"magnetLevel0\":1,\"multScoreLevel0\":1", Saved());
 	}
 
