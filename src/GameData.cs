@@ -115,10 +115,7 @@ public static class GameData
 	public static string LoadUrlIconDownCrossPromotion() { return PlayerPrefs.GetString("urlIconDownCrossPromotion", ""); }
 	public static void SaveUrlIconDownCrossPromotion(string url) { PlayerPrefs.SetString("urlIconDownCrossPromotion", url); }
 
-	public static string LoadNameIconUpCrossPromotion() { return PlayerPrefs.GetString("nameIconUpCrossPromotion", ""); }
 	public static void SaveNameIconUpCrossPromotion(string name) { PlayerPrefs.SetString("nameIconUpCrossPromotion", name); }
-
-	public static string LoadNameIconDownCrossPromotion() { return PlayerPrefs.GetString("nameIconDownCrossPromotion", ""); }
 	public static void SaveNameIconDownCrossPromotion(string name) { PlayerPrefs.SetString("nameIconDownCrossPromotion", name); }
 
 	public static bool LoadShowingLeaderboard() { return LoadBool("showingLeaderboard", false); }

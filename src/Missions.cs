@@ -86,14 +86,10 @@ public class Missions : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only a mission of the current group that is not done yet counts, in a race or bought in the
-	/// shop; the last one of the group raises the reward and moves to the next group.
+	/// A mission of the current group not done yet, done in a race or bought in the shop; the last
+	/// one of the group raises the reward and moves to the next group.
 	/// </summary>
 	public void SetMissionDone(int id) {
-		if (allMissionsDone || id < firstMissionInGroup || id >= firstMissionInGroup + missionsInGroup
-		    || GameData.LoadMissionDone(id)) {
-			return;
-		}
 		GameData.SaveMissionDone(id, true);
 		bool inRace = GameController.instace.IsPlaying() && GameAttribute.gameAttribute.isPlaying;
 		if (inRace) {

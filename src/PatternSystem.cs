@@ -56,7 +56,7 @@ public class PatternSystem : MonoBehaviour
 	}
 
 	public int GetLoadingPercent() {
-		return rows.Length == 0 ? 100 : rowObjects.Count * 100 / rows.Length;
+		return rowObjects.Count * 100 / rows.Length;
 	}
 
 	public bool GetLoadingComplete() {

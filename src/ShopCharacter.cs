@@ -164,9 +164,6 @@ public class ShopCharacter : MonoBehaviour
 	/// Takes the price from the saved coins or bills and shows the new total; false when short.
 	/// </summary>
 	private bool Pay(int price, PriceType priceType) {
-		if (priceType == PriceType.Euros) {
-			return false;
-		}
 		bool coin = priceType == PriceType.Coin;
 		if ((coin ? GameData.LoadCoin() : GameData.LoadBill()) < price) {
 			return false;

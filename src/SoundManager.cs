@@ -40,7 +40,7 @@ public class SoundManager : MonoBehaviour
 	/// Plays the clip of that name from sounds; an unknown name plays nothing.
 	/// </summary>
 	public void PlayingSound(string name, bool loop, Vector3 position) {
-		AudioClip clip = sounds.FirstOrDefault(s => s != null && s.name == name);
+		AudioClip clip = sounds.FirstOrDefault(s => s.name == name);
 		if (clip != null) {
 			effectSound.transform.position = position;
 			effectSound.clip = clip;

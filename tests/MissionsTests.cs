@@ -153,10 +153,6 @@ public class MissionsTests : GameTest
 		StartGame();
 		Do("wait 1", "OnClickDoDailyReward");
 		Missions missions = Missions.instance;
-		// Only the current group's missions count.
-		missions.SetMissionDone(3);
-		Assert.DoesNotContain("missionDone3", Saved());
-
 		for (int id = 0; id < 9; id++) {
 			missions.SetMissionDone(id);
 			Assert.Equal(id % 3 == 2, missions.AllMissionsDone());

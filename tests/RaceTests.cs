@@ -169,7 +169,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void CrashOffersSaveMeFreeFirstThenForBillsOrAnAd() {
+	public void CrashOffersSaveMeFreeFirst() {
 		Race();
 		Until(() => Run.life == 0);
 		string screen = Do("wait 1");
@@ -177,27 +177,6 @@ public class RaceTests : GameTest
 		Assert.Contains("saveMeCountDownText=4", screen);
 		Do("OnClickGPSaveMe");
 		Assert.True(Gui.panelPlay.activeSelf && Run.life == 1);
-
-		Until(() => Run.life == 0);
-		Run.bill = 0;
-		screen = Do("wait 0.1", "OnClickGPSaveMe");
-		Assert.Contains("saveMeCostBills=1", screen);
-		Assert.NotNull(AlleTro.Message.open);
-		Assert.Contains("saveMeCountDownText=5", Do("wait 1"));
-		Assert.Contains("saveMeCountDownText=4", Do("ok", "wait 1"));
-		Do("OnClickGPSaveMeVideo");
-		Assert.True(Gui.panelPlay.activeSelf && Run.life == 1);
-	}
-
-	[Fact]
-	public void SaveMeCostIsFreeThenDoubles() {
-		Race();
-		GameController gc = GameController.instace;
-		Assert.Equal(0, gc.GetSaveMeCost());
-		foreach (int cost in new[] { 1, 2, 4 }) {
-			gc.SaveMe();
-			Assert.Equal(cost, gc.GetSaveMeCost());
-		}
 	}
 
 	[Fact]

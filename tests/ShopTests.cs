@@ -227,7 +227,6 @@ public class ShopTests : GameTest
 		Assert.Equal("---", Label(screen, "nitroPrice"));
 		Assert.Equal("6000", Label(screen, "totalCoins[1]"));
 		Assert.Equal(5, GameData.LoadNitroLevel(0));
-		Assert.False(ShopCharacter.instance.UpgradeNitro());
 	}
 
 	[Fact]

@@ -35,7 +35,6 @@ namespace UnityEngine
 
 		public Material material {
 			get { return own ?? (own = new Material()); }
-			set { own = value; }
 		}
 	}
 
@@ -147,7 +146,6 @@ namespace UnityEngine
 	{
 		public float brightness;
 		public float fadeSpeed;
-		public Color color;
 	}
 
 	public class ParticleSystem : Component

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: Awake/OnEnable on activation, Start, Update, coroutines,
-// LateUpdate and trigger overlaps each frame, and Time. Engine.Step and Engine.Reset are the host's
-// only entries; Unity itself has neither.
+// LateUpdate and trigger overlaps each frame, and Time. Engine.Step, Run, Broadcast, Reset and errors
+// are the host's entries; Unity itself has none of them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +34,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal string methodName;
-		internal Stack<IEnumerator> routines = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object waitingOn;
 		internal double resumeAt;
 		internal int yieldedFrame;
@@ -147,9 +147,6 @@ namespace UnityEngine
 			} else if (wasActive && !now) {
 				Walk(go, c => {
 					if (c is MonoBehaviour b) {
-						if (b.enabled) {
-							Invoke(b, "OnDisable", null, false);
-						}
 						StopCoroutines(b, null);
 					}
 				});
@@ -171,8 +168,8 @@ namespace UnityEngine
 
 		internal static void EnabledChanged(Behaviour behaviour)
 		{
-			if (behaviour is MonoBehaviour b && b.awoken && b.gameObject.activeInHierarchy) {
-				Invoke(b, b.enabled ? "OnEnable" : "OnDisable", null, false);
+			if (behaviour is MonoBehaviour b && b.enabled && b.awoken && b.gameObject.activeInHierarchy) {
+				Invoke(b, "OnEnable", null, false);
 			}
 		}
 
@@ -219,7 +216,7 @@ namespace UnityEngine
 				co.done = true;
 				return co;
 			}
-			co.routines.Push(routine);
+			co.routine = routine;
 			coroutines.Add(co);
 			// Runs at once up to its first yield, as in Unity.
 			Advance(co);
@@ -236,38 +233,22 @@ namespace UnityEngine
 
 		static void Advance(Coroutine co)
 		{
-			while (!co.done) {
-				IEnumerator top = co.routines.Peek();
-				bool more;
-				try {
-					more = top.MoveNext();
-				} catch (Exception e) {
-					Fail(e);
-					more = false;
-					co.routines.Clear();
-				}
-				if (!more) {
-					if (co.routines.Count > 0) {
-						co.routines.Pop();
-					}
-					if (co.routines.Count == 0) {
-						co.done = true;
-						coroutines.Remove(co);
-						return;
-					}
-					continue;
-				}
-				object y = top.Current;
-				if (y is IEnumerator nested) {
-					co.routines.Push(nested);
-					continue;
-				}
-				co.waitingOn = y;
-				co.yieldedFrame = Time.frameCount;
-				if (y is WaitForSeconds w) {
-					co.resumeAt = Time.now + w.seconds;
-				}
+			bool more;
+			try {
+				more = co.routine.MoveNext();
+			} catch (Exception e) {
+				Fail(e);
+				more = false;
+			}
+			if (!more) {
+				co.done = true;
+				coroutines.Remove(co);
 				return;
+			}
+			co.waitingOn = co.routine.Current;
+			co.yieldedFrame = Time.frameCount;
+			if (co.waitingOn is WaitForSeconds w) {
+				co.resumeAt = Time.now + w.seconds;
 			}
 		}
 
@@ -278,8 +259,6 @@ namespace UnityEngine
 					return Time.now >= co.resumeAt - 1e-6;
 				case WWW www:
 					return www.isDone;
-				case Coroutine other:
-					return other.done;
 				default:
 					return co.yieldedFrame < Time.frameCount;
 			}

@@ -27,8 +27,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -136,8 +134,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal void Remove(Component c) { components.Remove(c); }
-
 		public override string ToString() { return name; }
 	}
 
@@ -198,7 +194,6 @@ namespace UnityEngine
 
 		public Transform parent {
 			get { return parentTransform; }
-			set { SetParent(value); }
 		}
 
 		public void SetParent(Transform newParent) { SetParent(newParent, true); }
