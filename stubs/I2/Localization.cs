@@ -1,6 +1,6 @@
 // Stand-in for I2 Localization: the languages file (Resources/I2Languages, CSV with a header row
-// "Key,<language>,...") loaded on first use, the current language (kept in PlayerPrefs), term translations, and Localize
-// components that set their UILabel to the translation of their term.
+// "Key,<language>,...") loaded on first use, the current language (kept in PlayerPrefs), term
+// translations, and Localize components that set their UILabel to the translation of their term.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -30,7 +30,10 @@ namespace I2.Loc
 
 		public static List<string> GetAllLanguages() { return Sources[0].languages.ToList(); }
 
-		/// <summary>Kept in PlayerPrefs, the first language until one is chosen; setting it localizes every Localize again.</summary>
+		/// <summary>
+		/// Kept in PlayerPrefs, the first language until one is chosen; setting it localizes every
+		/// Localize again.
+		/// </summary>
 		public static string CurrentLanguage {
 			get { return PlayerPrefs.GetString("I2 Language", Sources[0].languages.FirstOrDefault()); }
 			set {
