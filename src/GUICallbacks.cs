@@ -293,11 +293,10 @@ public class GUICallbacks : MonoBehaviour
 	{		
 		if (PatternSystem.instance.GetLoadingComplete ()) {
 			if (!GameAttribute.gameAttribute.pause && GameController.instace.GetPlayerController () != null && !GameController.instace.GetPlayerController ().IsShieldActive ()) {
-				if (ShopCharacter.instance.UseShield ()) {
-					// During the tutorial, the sound, the button update and the shield run only at
-					// the shield step.
-					if (!GameController.instace.IsDoingTutorial() ||
-						GameController.instace.tutorialStep == GameController.instace.GetTutorialStepInd("shield")) {
+				// During the tutorial, the shield is used only at the shield step.
+				if (!GameController.instace.IsDoingTutorial() ||
+					GameController.instace.tutorialStep == GameController.instace.GetTutorialStepInd("shield")) {
+					if (ShopCharacter.instance.UseShield ()) {
 						SoundManager.instance.PlayingSound ("UseItem", false, Vector3.zero);
 						GUIControllerGP.instance.UseSingleUseItem2 ();
 						GameController.instace.GetPlayerController ().Shield ();
@@ -383,10 +382,9 @@ public class GUICallbacks : MonoBehaviour
 			// run are written together.
 			GameData.SaveToDisk ();				
 		} else {
-			// This branch runs when even both pools can't pay. The countdown is paused so the
-			// offer can be read; the decline and store-unavailable paths then go through
-			// ResetSaveMe.
-			GameController.instace.PauseSaveMeCountDown();
+			// This branch runs when even both pools can't pay. When a package covers the cost, the
+			// countdown is paused so the offer can be read; the decline and store-unavailable
+			// paths then go through ResetSaveMe.
             int totalBill = GameData.LoadBill() + GameAttribute.gameAttribute.bill;
 			// Always positive here, because the outer check failed.
 			int missingCoins = GameController.instace.GetSaveMeCost() - totalBill;
@@ -402,6 +400,7 @@ public class GUICallbacks : MonoBehaviour
 			// 2, a cost of 10 and amounts 5, 12, 30, package 1 is offered.
 			for (int i = 0; i < productIDs.Length; i++){
 				if (totalBill + ShopCharacter.instance.buyBillsAmount[i] >= GameController.instace.GetSaveMeCost()) {
+					GameController.instace.PauseSaveMeCountDown();
                     if (AlleTro.Bridge.IsStoreLoaded && AlleTro.Bridge.IsConnected) {
                         AlleTro.Dialog dialog = AlleTro.Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_09"),													 
                                                                       Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_10")+missingCoins.ToString()+

@@ -1373,6 +1373,7 @@ public class GUIControllerGP : MonoBehaviour
 		speedCamAnimMid = 0.1f;
 		
 		SoundManager.instance.PlayingSound("InicioDerrape");
+		currentPlayer = pl;
 		EnableCurrentPlayerAudioSourceComponent();
 		
 		pl.GetComponent<ParticlesSystem>().EnableDerrapeInicial();
@@ -2986,8 +2987,7 @@ public class GUIControllerGP : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The car is looked up once and kept. A later change of selection does not change which car's
-	/// audio is switched.
+	/// The car is kept from the start of each race, so its audio is the one switched.
 	/// </summary>
 	public void EnableCurrentPlayerAudioSourceComponent() {
 		if (currentPlayer == null) {

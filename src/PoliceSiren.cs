@@ -85,11 +85,11 @@ public class PoliceSiren : MonoBehaviour {
 			}
 			
 			//Pausa
-			else if (IsEnemyRandom() && !enemyRandom.IsRunning())
+			else if (IsEnemyRandom())
 			{
 				// A negative pitch plays the clip backwards, marking a random enemy that has
-				// stopped running.
-				sirena.pitch = -0.5f;
+				// stopped running; it plays forwards again once the enemy runs.
+				sirena.pitch = enemyRandom.IsRunning() ? 1 : -0.5f;
 			}
 
 

@@ -82,6 +82,9 @@ public class RaceTests : GameTest
 		Assert.True(gc.tutorialHints[0].activeSelf);
 		// No item buttons in the tutorial, from its intro on.
 		Assert.False(Gui.singleUseItem2.gameObject.activeSelf);
+		// Before the shield step a tap keeps the shield.
+		Do("OnClickGPUseShield");
+		Assert.Equal(1, GameData.LoadShields());
 		Until(() => gc.tutorialHints[1].activeSelf);
 		Assert.Equal(2, GameData.LoadShields());
 		Assert.True(Gui.singleUseItem2.gameObject.activeSelf);

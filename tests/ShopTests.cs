@@ -280,6 +280,14 @@ public class ShopTests : GameTest
 		Assert.Contains("\"bill\":5", Saved());
 		Assert.False(GameData.LoadBuyingNutsFromSaveMe());
 		Assert.Equal(4, GameAttribute.gameAttribute.saveMeCount);
+
+		// Cost 64: not even 5 + 30 covers it, so nothing opens and the count-down goes on.
+		GameAttribute.gameAttribute.saveMeCount = 6;
+		GameAttribute.gameAttribute.life = 0;
+		left = Label(Do("wait 1"), "saveMeCountDownText");
+		screen = Do("OnClickGPSaveMe", "wait 1");
+		Assert.DoesNotContain("Dialog: ", screen);
+		Assert.NotEqual(left, Label(screen, "saveMeCountDownText"));
 	}
 
 	[Fact]
