@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Parse;
-using System.Collections.Generic;
 
 public class GUITextureResolution : MonoBehaviour {
 	
