@@ -3,26 +3,26 @@ using UnityEngine;
 public class MoveFloor : MonoBehaviour {
 
 	private MeshRenderer render;
-	private Vector4 aux;
+	private Vector4 texOffset;
 	/// <summary>
-	/// True means paused. It is static, so stop() and move() affect every floor at once.
+	/// Static, so stop() and move() affect every floor at once.
 	/// </summary>
-	public static bool moving;
+	public static bool stopped;
 
 	private string textureName = "_TexOffset";
 
 	void Start () {
 
-		aux = Vector4.zero;
+		texOffset = Vector4.zero;
 		render = GetComponent<MeshRenderer>();
 	}
 
 	void Update () {
 
-		if(!moving) {
+		if(!stopped) {
 			// The offset changes by a fixed amount per frame, so scroll speed follows frame rate.
-			aux -= new Vector4(0, 0.01f, 0, 0);
-			render.material.SetVector(textureName, aux); 
+			texOffset -= new Vector4(0, 0.01f, 0, 0);
+			render.material.SetVector(textureName, texOffset); 
 		} else {
 			render.material.SetVector(textureName, new Vector4(0, 0, 0, 0));
 		}
@@ -32,10 +32,10 @@ public class MoveFloor : MonoBehaviour {
 	}
 
 	public static void stop() {
-		moving = true;
+		stopped = true;
 	}
 
 	public static void move() {
-		moving = false;
+		stopped = false;
 	}
 }

@@ -3,17 +3,17 @@ using UnityEngine;
 public class MoveScene : MonoBehaviour {
 
 	/// <summary>
-	/// True means paused; Start resets it.
+	/// Start resets it.
 	/// </summary>
-	public static bool moving;
+	public static bool stopped;
 
 	void Start () {
-		moving = false;
+		stopped = false;
 	}
 
 	void Update () {
 
-		if(!moving) {
+		if(!stopped) {
 			transform.position += new Vector3(0, 0, 0.1f);
 			if(transform.localPosition.z >= 40f) {
 				// Jumps back 56 units so the scenery loops.
@@ -26,10 +26,10 @@ public class MoveScene : MonoBehaviour {
 	}
 
 	public static void stop() {
-		moving = true;
+		stopped = true;
 	}
 
 	public static void move() {
-		moving = false;
+		stopped = false;
 	}
 }
