@@ -806,7 +806,7 @@ public class GUIControllerGP : MonoBehaviour
 	
 	public void InitialScreen(bool showInitPanel) {
 		if (showInitPanel) {
-			SetPlayerPrizes();
+			SetPlayerPrices();
 			panelInicio.SetActive(true);
 			panelTienda.SetActive(false);
             UpdateDailyMissionRewardAlert();
@@ -975,9 +975,9 @@ public class GUIControllerGP : MonoBehaviour
 	/// <summary>
 	/// For Euros only the store price label shows, with no currency icon.
 	/// </summary>
-	public void SetCarCost(string prize, ShopCharacter.PriceType priceType) {
-        carRealPrice.text = prize;
-		carPrice.text = prize;
+	public void SetCarCost(string price, ShopCharacter.PriceType priceType) {
+        carRealPrice.text = price;
+		carPrice.text = price;
 		if (priceType == ShopCharacter.PriceType.Coin) {
 			carPrice.gameObject.SetActive(true);
 			carCoinPrice.gameObject.SetActive(true);
@@ -1001,7 +1001,7 @@ public class GUIControllerGP : MonoBehaviour
 	/// connected store gives them a localized price text. Otherwise their price becomes -1 and the
 	/// label reads BUY.
 	/// </summary>
-	private void SetPlayerPrizes() {
+	private void SetPlayerPrices() {
 		ShopCharacter.instance.players[0].priceText = "" + ShopCharacter.instance.players[0].price;
 		ShopCharacter.instance.players[1].priceText = "" + ShopCharacter.instance.players[1].price;
 		ShopCharacter.instance.players[2].priceText = "" + ShopCharacter.instance.players[2].price;
@@ -1361,14 +1361,14 @@ public class GUIControllerGP : MonoBehaviour
 		totalDist = 0f;
 		
 		float t = 0f;
-		float camTurnSpeed = 3f;
+		float lastPlayerIndex = 3f;
 		
 		ShopCharacter.instance.AnimatorRace(ShopCharacter.instance.GetSelectedPlayer(), 1f);
 		
 		// The camera target is the fixed midpoint shifted along z by (3 − selected index) ×
 		// diffPosZ. For example, index 1 gives 2 × diffPosZ, so the framing follows which car was
 		// chosen.
-		Vector3 selecMov = new Vector3(0f, 0f, (camTurnSpeed - ShopCharacter.instance.GetSelectedPlayer()) * ShopCharacter.instance.diffPosZ);
+		Vector3 selecMov = new Vector3(0f, 0f, (lastPlayerIndex - ShopCharacter.instance.GetSelectedPlayer()) * ShopCharacter.instance.diffPosZ);
 		Vector3 midAnim = posCamAnimMid + selecMov;
 		speedCamAnimMid = 0.1f;
 		
@@ -1506,8 +1506,7 @@ public class GUIControllerGP : MonoBehaviour
 	public void ScoreAdd(string text) {
 		if (scoreAdd.gameObject.activeInHierarchy) {
 			scoreAddNextText = text;
-			float co = 0.2f;
-			scCountDown = Time.time - scoreAddTime + co;
+			scCountDown = Time.time - scoreAddTime + 0.2f;
 			incAlpha = 0.1f;
 		} else {
 			scoreAdding = true;
@@ -2602,16 +2601,16 @@ public class GUIControllerGP : MonoBehaviour
 			          bar3, back3, fore3, icon3, number3,
 			          ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 		} else if (in1) {
-			RellocateBar(bar1, back1, fore1, icon1, number1,
-			             ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
+			RelocateBar(bar1, back1, fore1, icon1, number1,
+			            ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 			HideItemBar(barEnding.transform, iconEnding, numberEnding);
 		} else if (in2) {
-			RellocateBar(bar2, back2, fore2, icon2, number2,
-			             ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
+			RelocateBar(bar2, back2, fore2, icon2, number2,
+			            ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 			HideItemBar(barEnding.transform, iconEnding, numberEnding);
 		} else if (in3) {
-			RellocateBar(bar3, back3, fore3, icon3, number3,
-			             ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
+			RelocateBar(bar3, back3, fore3, icon3, number3,
+			            ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 			HideItemBar(barEnding.transform, iconEnding, numberEnding);
 		} else {
 			HideItemBar(barEnding.transform, iconEnding, numberEnding);
@@ -2626,19 +2625,19 @@ public class GUIControllerGP : MonoBehaviour
 	                       UISlider bar2, UISprite back2, UISprite fore2, UISprite icon2, UILabel number2,
 	                       ref UISlider barEnding, ref UISprite backEnding, ref UISprite foreEnding, ref UISprite iconEnding, ref UILabel numberEnding) {
 		if (bar1.GetComponent<UIAnchor>().relativeOffset.y < bar2.GetComponent<UIAnchor>().relativeOffset.y) {
-			RellocateBar(bar1, back1, fore1, icon1, number1,
-			             ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
+			RelocateBar(bar1, back1, fore1, icon1, number1,
+			            ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 			
-			RellocateBar(bar2, back2, fore2, icon2, number2,
-			             ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
+			RelocateBar(bar2, back2, fore2, icon2, number2,
+			            ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 			
 			HideItemBar(barEnding.transform, iconEnding, numberEnding);
 		} else {
-			RellocateBar(bar2, back2, fore2, icon2, number2,
-			             ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
+			RelocateBar(bar2, back2, fore2, icon2, number2,
+			            ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 			
-			RellocateBar(bar1, back1, fore1, icon1, number1,
-			             ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
+			RelocateBar(bar1, back1, fore1, icon1, number1,
+			            ref barEnding, ref backEnding, ref foreEnding, ref iconEnding, ref numberEnding);
 
 			HideItemBar(barEnding.transform, iconEnding, numberEnding);
 		}
@@ -2651,8 +2650,8 @@ public class GUIControllerGP : MonoBehaviour
 	/// arguments name the slot that was just emptied, so the caller hides that one and not the slot
 	/// that now holds live data.
 	/// </summary>
-	private void RellocateBar(UISlider barStaying, UISprite backStaying, UISprite foreStaying, UISprite iconStaying, UILabel numberStaying,
-	                          ref UISlider barEnding, ref UISprite backEnding, ref UISprite foreEnding, ref UISprite iconEnding, ref UILabel numberEnding) {
+	private void RelocateBar(UISlider barStaying, UISprite backStaying, UISprite foreStaying, UISprite iconStaying, UILabel numberStaying,
+	                         ref UISlider barEnding, ref UISprite backEnding, ref UISprite foreEnding, ref UISprite iconEnding, ref UILabel numberEnding) {
 		barEnding.value = barStaying.value;
         backEnding.color = backStaying.color;
         foreEnding.color = foreStaying.color;
