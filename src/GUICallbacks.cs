@@ -387,7 +387,7 @@ public class GUICallbacks : MonoBehaviour
 			// paths then go through ResetSaveMe.
             int totalBill = GameData.LoadBill() + GameAttribute.gameAttribute.bill;
 			// Always positive here, because the outer check failed.
-			int missingCoins = GameController.instace.GetSaveMeCost() - totalBill;
+			int missingBills = GameController.instace.GetSaveMeCost() - totalBill;
 			
 			string[] productIDs = {
 									     "com.x.racing.cars.road.runner.bunchofbucks",
@@ -403,7 +403,7 @@ public class GUICallbacks : MonoBehaviour
 					GameController.instace.PauseSaveMeCountDown();
                     if (AlleTro.Bridge.IsStoreLoaded && AlleTro.Bridge.IsConnected) {
                         AlleTro.Dialog dialog = AlleTro.Dialog.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_09"),													 
-                                                                      Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_10")+missingCoins.ToString()+
+                                                                      Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_10")+missingBills.ToString()+
                                                                       Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_11")+
                                                                       Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_12")+ShopCharacter.instance.buyBillsAmount[i].ToString()+
                                                                       Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_13")+ 
@@ -415,7 +415,7 @@ public class GUICallbacks : MonoBehaviour
                         // The dialog callback gets only a bool, so the chosen package is stored
                         // here and read back with LoadPackageToBuy when the player accepts.
                         GameData.SavePackageToBuy(productIDs[i]);
-                        dialog.OnComplete += OnBuyMoreCoinsDialogComplete;
+                        dialog.OnComplete += OnBuyMoreBillsDialogComplete;
                     }
                     else {
                         // The store isn't ready, so loading starts now and the player gets a
@@ -424,7 +424,7 @@ public class GUICallbacks : MonoBehaviour
                         AlleTro.Bridge.loadStore ();
 
 						AlleTro.Message message = AlleTro.Message.Create(Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_19"), 
-						                                                Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_20")+ missingCoins.ToString() + 													
+						                                                Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_20")+ missingBills.ToString() + 													
 						                                                Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_21")+
 						                                                Missions.instance.GetLanguageSource().GetTermTranslation("TEXTOS/TEXTO_22"));
 						
@@ -449,11 +449,11 @@ public class GUICallbacks : MonoBehaviour
 		GameController.instace.ResetSaveMe();
 	}
 
-	private void OnBuyMoreCoinsDialogComplete(bool result){
+	private void OnBuyMoreBillsDialogComplete(bool result){
 		if (result) {
 			ShopCharacter.instance.buying = true;
 			// Marks the purchase as started from the save-me screen.
-			GameData.SaveBuyingNutsFromSaveMe(true);
+			GameData.SaveBuyingBillsFromSaveMe(true);
 			AlleTro.Bridge.buyProduct(GameData.LoadPackageToBuy());
 		}else{
 			GameController.instace.ResetSaveMe();

@@ -124,7 +124,7 @@ public static class GameData
 	public static string LoadPackageToBuy() { return PlayerPrefs.GetString("packageToBuy", ""); }
 	public static void SavePackageToBuy(string package) { PlayerPrefs.SetString("packageToBuy", package); }
 
-	public static bool LoadBuyingNutsFromSaveMe() { return LoadBool("buyingNutsFromSaveMe", false); }
-	public static void SaveBuyingNutsFromSaveMe(bool buying) { SaveBool("buyingNutsFromSaveMe", buying); }
+	public static bool LoadBuyingBillsFromSaveMe() { return LoadBool("buyingNutsFromSaveMe", false); }
+	public static void SaveBuyingBillsFromSaveMe(bool buying) { SaveBool("buyingNutsFromSaveMe", buying); }
 
 }

@@ -442,8 +442,8 @@ public class ShopCharacter : MonoBehaviour
 		GameData.SaveToDisk();
 		buying = false;
 
-		if (GameData.LoadBuyingNutsFromSaveMe()) {
-			GameData.SaveBuyingNutsFromSaveMe(false);
+		if (GameData.LoadBuyingBillsFromSaveMe()) {
+			GameData.SaveBuyingBillsFromSaveMe(false);
 			GameData.SaveToDisk();
 			GUICallbacks.instance.OnClickGPSaveMe();
 		}
@@ -451,8 +451,8 @@ public class ShopCharacter : MonoBehaviour
 
 	private void OnPurchaseFailed(string productId) {
 		buying = false;
-		if (GameData.LoadBuyingNutsFromSaveMe()) {
-			GameData.SaveBuyingNutsFromSaveMe(false);
+		if (GameData.LoadBuyingBillsFromSaveMe()) {
+			GameData.SaveBuyingBillsFromSaveMe(false);
 			GameData.SaveToDisk();
 			GameController.instace.ResetSaveMe();
 		}

@@ -268,7 +268,7 @@ public class ShopTests : GameTest
 		Assert.Contains("1,99 €", screen);
 		screen = Do("yes");
 		Assert.True(Logged("Bridge: buyProduct com.x.racing.cars.road.runner.heapofbucks (not paid)"));
-		Assert.False(GameData.LoadBuyingNutsFromSaveMe());
+		Assert.False(GameData.LoadBuyingBillsFromSaveMe());
 		Assert.False(ShopCharacter.instance.buying);
 		Assert.Contains("SaveMe:", screen);
 
@@ -278,7 +278,7 @@ public class ShopTests : GameTest
 		Assert.DoesNotContain("SaveMe:", screen);
 		Assert.Equal(5, GameData.LoadBill());
 		Assert.Contains("\"bill\":5", Saved());
-		Assert.False(GameData.LoadBuyingNutsFromSaveMe());
+		Assert.False(GameData.LoadBuyingBillsFromSaveMe());
 		Assert.Equal(4, GameAttribute.gameAttribute.saveMeCount);
 
 		// Cost 64: not even 5 + 30 covers it, so nothing opens and the count-down goes on.
