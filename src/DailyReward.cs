@@ -41,7 +41,7 @@ public class DailyReward : MonoBehaviour
 		return hours >= 24.0 && hours <= 48.0;
 	}
 
-	public bool ExeededTimeDailyReward(long time) {
+	public bool ExceededTimeDailyReward(long time) {
 		return time != 0 && HoursSince(time) > 48.0;
 	}
 

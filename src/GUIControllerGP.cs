@@ -1874,7 +1874,7 @@ public class GUIControllerGP : MonoBehaviour
 			}
 			
 			panelDailyReward.SetActive(true);
-		} else if (DailyReward.instance.ExeededTimeDailyReward(timeDailyReward)) {
+		} else if (DailyReward.instance.ExceededTimeDailyReward(timeDailyReward)) {
 			DailyReward.instance.Reset();
 		}
 
