@@ -92,32 +92,30 @@ public class SettingMaterial : MonoBehaviour {
 
 			if (GameAttribute.gameAttribute != null && !GameAttribute.gameAttribute.pause && GameAttribute.gameAttribute.isPlaying && GameAttribute.gameAttribute.life > 0)
 			{
+				// A new target is picked only once the bend is within 5 units of the current
+				// one, with changeOffsetXOdds percent chance per tick.
+				if (Mathf.Abs(offset.x-maxOffsetX*dir) < 5 && UnityEngine.Random.Range(0,100f) < changeOffsetXOdds)
 				{
-					// A new target is picked only once the bend is within 5 units of the current
-					// one, with changeOffsetXOdds percent chance per tick.
-					if (Mathf.Abs(offset.x-maxOffsetX*dir) < 5 && UnityEngine.Random.Range(0,100f) < changeOffsetXOdds)
-					{
-						// dir in [-1, 1] keeps the target within maxOffsetX to either side.
-						dir = UnityEngine.Random.Range(-1f,1f);		
-					}
+					// dir in [-1, 1] keeps the target within maxOffsetX to either side.
+					dir = UnityEngine.Random.Range(-1f,1f);		
+				}
 
-					float newDir = maxOffsetX*dir;
+				float targetX = maxOffsetX*dir;
 
-					// Steps 0.5 per tick, i.e. at most 5 units per second toward the target, and
-					// stops within 0.5 of it.
-					if (offset.x + inc < newDir)
-					{
-						offset.x += inc;
-					}
-					else if (offset.x - inc > newDir)
-					{
-						offset.x -= inc;
-					}
+				// Steps 0.5 per tick, i.e. at most 5 units per second toward the target, and
+				// stops within 0.5 of it.
+				if (offset.x + inc < targetX)
+				{
+					offset.x += inc;
+				}
+				else if (offset.x - inc > targetX)
+				{
+					offset.x -= inc;
+				}
 
-					for (int i = 0; i < materials.Length ; i++)
-					{
-						materials[i].SetVector("_QOffset", offset);	
-					}
+				for (int i = 0; i < materials.Length ; i++)
+				{
+					materials[i].SetVector("_QOffset", offset);	
 				}
 			}
 
