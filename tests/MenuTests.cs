@@ -5,8 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The start screen, options, sound, cross promotion, leaderboard, rating and feedback (jobs 1, 4-6,
-/// 18-20).
+/// The start screen, options, sound, cross promotion, leaderboard, rating and feedback.
 /// </summary>
 public class MenuTests : GameTest
 {

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Daily reward, language, missions and daily mission (jobs 2, 3, 16, 17 and the mission and symbol
-/// parts of 21), and the rules they rest on.
+/// Daily reward, language, missions and daily mission, with the mission and symbol huds of the race,
+/// and the rules they rest on.
 /// </summary>
 public class MissionsTests : GameTest
 {

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The race: intro, HUD, tutorial, items, pause, suspend, save-me, game over and leaving (jobs
-/// 21-28), and the rules they rest on.
+/// The race: intro, HUD, tutorial, items, pause, suspend, save-me, game over and leaving, and the
+/// rules they rest on.
 /// </summary>
 public class RaceTests : GameTest
 {

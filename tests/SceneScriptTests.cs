@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The scene scripts, each in a small scene of its own (jobs 29-37) and the four mended slips.
+/// The scene scripts, each in a small scene of its own.
 /// </summary>
 public class SceneScriptTests : GameTest
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Cars, shop, store and the save-me payments (jobs 7-15 and 26's payments).
+/// Cars, shop, store and the save-me payments.
 /// </summary>
 public class ShopTests : GameTest
 {
